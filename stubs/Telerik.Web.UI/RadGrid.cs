@@ -38,11 +38,12 @@ namespace Telerik.Web.UI
                 column.Owner = masterTableView;
         }
 
-        // The filter row must stand before post data and events reach its controls.
+        // On a postback the filter row must stand before post data and events reach its controls.
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            Build(null);
+            if (Page.IsPostBack)
+                Build(null);
         }
 
         protected override void OnPreRender(EventArgs e)
