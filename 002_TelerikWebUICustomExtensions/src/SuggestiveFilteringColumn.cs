@@ -129,7 +129,7 @@ namespace Telerik.Web.UI.CustomExtensions
 
 			// Make a call to the OnFilter()
             GridFilteringItem filterItem = (GridFilteringItem)(btn.NamingContainer);
-            FireFilterCommand(filterItem);
+            filterItem.FireCommandEvent(Telerik.Web.UI.RadGrid.FilterCommandName, new System.Web.UI.Pair(this.CurrentFilterFunction.ToString(), this.UniqueName));
 		}
 
 		#endregion

@@ -105,8 +105,7 @@ namespace Telerik.Web.UI
             GridBoundColumn column = Columns.Find(c => c.UniqueName == (string)pair.Second);
             string value = column.GetCurrentFilterValueFromControl(((GridFilteringItem)source).Cells[Columns.IndexOf(column)]);
             column.CurrentFilterValue = value;
-            column.CurrentFilterFunction = value == "" ? GridKnownFunction.NoFilter
-                : (GridKnownFunction)Enum.Parse(typeof(GridKnownFunction), (string)pair.First);
+            column.CurrentFilterFunction = (GridKnownFunction)Enum.Parse(typeof(GridKnownFunction), (string)pair.First);
             return true;
         }
 
