@@ -3,11 +3,11 @@
 # fastcgi-mono-server4 on a loopback port behind nginx in the foreground. Stopping it stops both.
 set -e
 cd "$(dirname "$0")"
-dotnet build 001_SuggestiveFilterColumnDemo
+dotnet build SuggestiveFilterColumnDemo
 port=${PORT:-8080}
 fastcgi=${FASTCGI_PORT:-9000}
 conf=$(mktemp)
-fastcgi-mono-server4 /applications=/:"$PWD/001_SuggestiveFilterColumnDemo/src" /socket=tcp:127.0.0.1:$fastcgi &
+fastcgi-mono-server4 /applications=/:"$PWD/SuggestiveFilterColumnDemo" /socket=tcp:127.0.0.1:$fastcgi &
 trap "kill $!; rm -f $conf" EXIT
 cat > "$conf" <<CONF
 daemon off;
