@@ -241,19 +241,19 @@ namespace SuggestiveFilterColumnDemo
     /// </summary>
     public struct SalesInfo
     {
-        private string _companyName;
+        private string _customerName;
         private string _accountNumber;
         private DateTime _orderDate;
         private string _country;
 
         /// <summary>
-        /// Backed by _companyName; the property name, not the field, is what the grid and the data
+        /// Backed by _customerName; the property name, not the field, is what the grid and the data
         /// table column bind to.
         /// </summary>
         public string CustomerName
         {
-            get { return _companyName; }
-            set { _companyName = value; }
+            get { return _customerName; }
+            set { _customerName = value; }
         }
 
         public string AccountNumber
