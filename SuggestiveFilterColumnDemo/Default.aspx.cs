@@ -22,8 +22,7 @@ namespace SuggestiveFilterColumnDemo
         {
             // The sender is the grid raising the event, so the handler works for any RadGrid wired
             // to it, not only RadGrid1.
-            RadGrid rg = (RadGrid)source;
-            rg.DataSource = GetCustomers();
+            ((RadGrid)source).DataSource = GetCustomers();
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace Telerik.Web.UI.CustomExtensions
 				if (ViewState[key] == null) {
 					ViewState[key] = new List<string>();
 				}
-                return (List<string>)(ViewState[key]);
+                return (List<string>)ViewState[key];
 			}
 		}
 		#region " ICONS and CONTROLS "
@@ -48,7 +48,7 @@ namespace Telerik.Web.UI.CustomExtensions
 
 		private void Owner_DataBound(object sender, EventArgs e)
 		{
-            GridTableView gridView = (GridTableView)(sender);
+            GridTableView gridView = (GridTableView)sender;
 			// With no data source the cache keeps the values it already has.
 			if (gridView.DataSource != null)
 				CacheDistinctColumnValues(gridView.DataSource);
@@ -61,8 +61,7 @@ namespace Telerik.Web.UI.CustomExtensions
             // The default filter text box sits first in the cell; the combo takes index 0 in its
             // place, and the get and set filter methods read Controls[0], so this order must hold.
             cell.Controls.RemoveAt(0);
-            RadComboBox list = TheFilterComboBox();
-			cell.Controls.AddAt(0, list);
+			cell.Controls.AddAt(0, TheFilterComboBox());
 
 			// Remove default Button
 
@@ -106,14 +105,14 @@ namespace Telerik.Web.UI.CustomExtensions
 
         private void list_SelectedIndexChanged(object o, Telerik.Web.UI.RadComboBoxSelectedIndexChangedEventArgs e)
         {
-            GridFilteringItem filterItem = (GridFilteringItem)((o as RadComboBox)).NamingContainer;
+            GridFilteringItem filterItem = (GridFilteringItem)((RadComboBox)o).NamingContainer;
 
             FireFilterCommand(filterItem);
         }
 
 		private void clearFilterBtn_Click(object sender, System.EventArgs e)
 		{
-			LinkButton btn = (LinkButton)(sender);
+			LinkButton btn = (LinkButton)sender;
 
 			// Remove filter values from this column
 			this.CurrentFilterValue = string.Empty;
@@ -122,13 +121,13 @@ namespace Telerik.Web.UI.CustomExtensions
             this.CurrentFilterFunction = Telerik.Web.UI.GridKnownFunction.NoFilter;
 
             // Remove Filter Value from radcombobox control
-			RadComboBox list = ((RadComboBox)btn.Parent.FindControl(RadComboFilterID));
+			RadComboBox list = (RadComboBox)btn.Parent.FindControl(RadComboFilterID);
 			// The combo is blanked here because it would otherwise still show the old value after
 			// the clear.
 			list.Text = "";
 
 			// Make a call to the OnFilter()
-            GridFilteringItem filterItem = (GridFilteringItem)(btn.NamingContainer);
+            GridFilteringItem filterItem = (GridFilteringItem)btn.NamingContainer;
             filterItem.FireCommandEvent(Telerik.Web.UI.RadGrid.FilterCommandName, new System.Web.UI.Pair(this.CurrentFilterFunction.ToString(), this.UniqueName));
 		}
 
@@ -195,7 +194,7 @@ namespace Telerik.Web.UI.CustomExtensions
 
 				// Binding to DataTable (or with .Select returned DataRow collection)
 				} else if (sourceType == typeof(DataTable)) {
-					foreach (DataRow row in ((DataTable)(source)).Rows) {
+					foreach (DataRow row in ((DataTable)source).Rows) {
 						object fieldValue = row[this.DataField];
                         if (fieldValue != null)
                             CacheDistinctColumnValue(fieldValue.ToString());
@@ -225,9 +224,9 @@ namespace Telerik.Web.UI.CustomExtensions
 		{
             // Skips null, empty and the "&nbsp;" blank-cell marker. The duplicate check is
             // case-sensitive, so "abc" and "ABC" are both kept.
-            if (!(Text == null) && Text != "&nbsp;" && !Text.Equals(string.Empty))
+            if (Text != null && Text != "&nbsp;" && !Text.Equals(string.Empty))
             {
-                if (DistinctColumnValues.Contains(Text) == false)
+                if (!DistinctColumnValues.Contains(Text))
                     DistinctColumnValues.Add(Text);
             }
 		}
